@@ -61,6 +61,12 @@ public class ButtonEvent : MonoBehaviour
         audio.PlayOneShot(buttonClip);
     }
 
+    // The quit dialog asks for the button sound under this name.
+    private void ButtonSoundPlay()
+    {
+        PlayButtonAudio();
+    }
+
     private void ContinueGameUI()
     {
         resurrctionAlready = false;
