@@ -18,6 +18,15 @@ namespace Host
 
         public static int Run(string[] args, TextReader input, TextWriter output)
         {
+            if (!Start(args, output))
+                return 2;
+            Lines(input, output);
+            return 0;
+        }
+
+        /// <summary>Reads the options and opens the first scene.</summary>
+        public static bool Start(string[] args, TextWriter output)
+        {
             bool android = false;
             int seed = Environment.TickCount;
             string data = "data";
@@ -32,7 +41,7 @@ namespace Host
                 else
                 {
                     output.WriteLine("usage: Host [--android] [--seed N] [--data DIR]");
-                    return 2;
+                    return false;
                 }
             }
             Engine.Output = output;
@@ -40,6 +49,13 @@ namespace Host
             Engine.AssetLoader = Scenes.Load;
             Engine.Reset(Path.GetFullPath(data), android, seed);
             Engine.LoadLevel("MenuSceneLoading");
+            return true;
+        }
+
+        /// <summary>Plays the typed lines until quit, the end of the input or Application.Quit.</summary>
+        public static void Lines(TextReader input, TextWriter output)
+        {
+            Engine.Output = output;
             string line;
             while (!Engine.QuitRequested && (line = input.ReadLine()) != null)
             {
@@ -57,7 +73,6 @@ namespace Host
                     output.WriteLine("can't read '" + line.Trim() + "': " + e.Message);
                 }
             }
-            return 0;
         }
 
         private static bool Command(string[] words, TextWriter output)

@@ -72,7 +72,6 @@ namespace UnityEngine
             Random.seed = seed;
             Application.persistentDataPath = dataPath;
             Application.platform = android ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
-            Application.reachability = null;
             PlayerPrefs.Load();
             QuitRequested = false;
             pendingLevel = null;
