@@ -108,8 +108,9 @@ namespace Host
                         receiver.SendMessage(words[2], words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null);
                     break;
                 case "load":
+                    // One frame loads the scene at its end, the next is the new scene's first.
                     Application.LoadLevel(words[1]);
-                    Frames(1);
+                    Frames(2);
                     break;
                 case "pause":
                     Engine.ApplicationPause(true);
