@@ -101,11 +101,15 @@ namespace Host
                     Tap(words[1], output);
                     break;
                 case "send":
-                    GameObject receiver = GameObject.Find(words[1]);
+                    // A name may hold spaces ("Main Camera"): the longest one that names an object.
+                    int named = words.Length - 2;
+                    while (named > 1 && GameObject.Find(string.Join(" ", words, 1, named)) == null)
+                        named--;
+                    GameObject receiver = GameObject.Find(string.Join(" ", words, 1, named));
                     if (receiver == null)
                         output.WriteLine("no active object " + words[1]);
                     else
-                        receiver.SendMessage(words[2], words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null);
+                        receiver.SendMessage(words[named + 1], words.Length > named + 2 ? string.Join(" ", words, named + 2, words.Length - named - 2) : null);
                     break;
                 case "load":
                     // One frame loads the scene at its end, the next is the new scene's first.

@@ -74,11 +74,10 @@ public class UnityApplication : MonoBehaviour
     {
         isResurr = isnow;
     }
-    /// <summary>
-    /// Runs on both pause and resume since the pause flag is not taken.
-    /// </summary>
-    void OnApplicationPause()
+    void OnApplicationPause(bool ispause)
     {
-        uiCamera.SendMessage("ButtonPauseEvent", false, SendMessageOptions.DontRequireReceiver);
+        // Only going to the background opens the pause menu; coming back leaves it to Continue.
+        if (ispause)
+            uiCamera.SendMessage("ButtonPauseEvent", false, SendMessageOptions.DontRequireReceiver);
     }
 }
