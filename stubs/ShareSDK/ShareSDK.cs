@@ -18,8 +18,7 @@ namespace cn.sharesdk.unity3d
     public enum ContentType
     {
         Text,
-        Image,
-        News
+        Image
     }
 
     public enum ResponseState
@@ -35,7 +34,6 @@ namespace cn.sharesdk.unity3d
     public static class ShareSDK
     {
         private static string callbackObjectName;
-        private static string appKey;
         private static readonly Hashtable platformConfigs = new Hashtable();
 
         public static void setCallbackObjectName(string name)
@@ -45,7 +43,6 @@ namespace cn.sharesdk.unity3d
 
         public static void open(string key)
         {
-            appKey = key;
         }
 
         public static void setPlatformConfig(PlatformType type, Hashtable configInfo)

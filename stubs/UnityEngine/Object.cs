@@ -59,11 +59,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static void Destroy(Object obj)
         {
             Engine.Destroy(obj);
@@ -78,19 +73,6 @@ namespace UnityEngine
         {
             return Engine.Instantiate(original, position);
         }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.sceneObjects)
-            {
-                foreach (Component component in go.components)
-                {
-                    if (component is T && IsAlive(component))
-                        return (T)(Object)component;
-                }
-            }
-            return null;
-        }
     }
 
     public sealed class GameObject : Object
@@ -100,10 +82,6 @@ namespace UnityEngine
         private bool m_Active = true;
         private string m_Tag = "Untagged";
         private readonly Transform m_Transform;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {

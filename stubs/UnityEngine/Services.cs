@@ -14,7 +14,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None,
         A,
         D,
         LeftArrow,
@@ -27,7 +26,6 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         LinuxPlayer,
-        WindowsPlayer,
         IPhonePlayer,
         Android
     }
@@ -35,14 +33,12 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Time
@@ -278,12 +274,6 @@ namespace UnityEngine
             return values.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            if (values.Remove(key))
-                File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             JsonElement value;
@@ -319,16 +309,14 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET through .NET's HttpClient, following the http_proxy setting.</summary>
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
-        public string url { get; private set; }
         public string text { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
 
         public WWW(string url)
         {
-            this.url = url;
             text = string.Empty;
             string proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
             HttpClientHandler handler = new HttpClientHandler();
@@ -346,10 +334,6 @@ namespace UnityEngine
                 error = e.Message;
             }
             isDone = true;
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

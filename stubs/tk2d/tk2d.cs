@@ -17,13 +17,12 @@ public class tk2dSpriteAnimationClip
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    public string defaultClipName = string.Empty;
     public string playingClip = string.Empty;
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
 
     public void Play()
     {
-        Play(defaultClipName);
+        Play(string.Empty);
     }
 
     public void Play(string name)
