@@ -56,7 +56,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BillingCallsReachTheActivityAndUnpaidRaisesFailure()
+        public void BillingCallsReachTheActivityAndOnlyATestsOwnCallPays()
         {
             Play.Start();
             int failures = 0;
@@ -87,36 +87,17 @@ namespace Tests
                 Assert.Equal(3, failures);
                 Assert.Null(paid);
                 Assert.DoesNotContain("[error]", shown);
-            }
-            finally
-            {
-                YDMM.PurchaseFailure -= onFailure;
-                YDMM.PurchaseSuccesse -= onSuccess;
-            }
-        }
 
-        [Fact]
-        public void PaidAnswerRaisesSuccessWithItsPaycode()
-        {
-            Play.Start();
-            int failures = 0;
-            string paid = null;
-            Action onFailure = () => failures++;
-            Action<string> onSuccess = code => paid = code;
-            YDMM.PurchaseFailure += onFailure;
-            YDMM.PurchaseSuccesse += onSuccess;
-            try
-            {
                 AndroidJavaObject.answerPaid = true;
                 Engine.Output = new StringWriter();
                 YDMM.Instance.Billing("300006", 1);
                 Assert.Equal("300006", paid);
                 AndroidJavaObject.answerPaid = false;
 
-                string shown = Play.Lines("send YDMM Handler_PaySucceed code:0,tradeID:1,paycode:300008");
+                shown = Play.Lines("send YDMM Handler_PaySucceed code:0,tradeID:1,paycode:300008");
                 Assert.Equal("300008", paid);
                 Assert.Contains("paycode:300008", shown);
-                Assert.Equal(0, failures);
+                Assert.Equal(3, failures);
                 Assert.DoesNotContain("[error]", shown);
             }
             finally
