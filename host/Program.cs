@@ -163,7 +163,7 @@ namespace Host
         }
 
         // Prints the screen: each enabled UILabel's text and UISprite's spriteName on an active
-        // object, by object name, and each audio source.
+        // object, by object name, the buttons that can be tapped now, and each audio source.
         private static void Show(TextWriter output)
         {
             output.WriteLine("--- " + Application.loadedLevelName + " ---");
@@ -177,6 +177,8 @@ namespace Host
                 UILabel label = go.GetComponent<UILabel>();
                 if (label != null && label.enabled)
                     output.WriteLine("label " + name + ": " + label.text);
+                if (go.GetComponent<UIEventListener>() != null && go.collider != null && go.collider.enabled)
+                    output.WriteLine("button " + name);
                 UISprite sprite = go.GetComponent<UISprite>();
                 if (sprite != null && sprite.enabled)
                     output.WriteLine("sprite " + name + ": " + sprite.spriteName);
