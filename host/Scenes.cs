@@ -15,21 +15,19 @@ namespace Host
         // The UI sits far from the play field, as NGUI's own layer would, so no trigger reaches it.
         private const float UiY = 10000;
 
-        public static bool Build(string scene)
+        // How to build the named scene; null for a name the build doesn't hold.
+        public static Action Build(string scene)
         {
             switch (scene)
             {
                 case "MenuSceneLoading":
-                    Menu();
-                    return true;
+                    return Menu;
                 case "GameSceneLoading":
-                    Make("GameSceneLoading").AddComponent<GameSceneLoading>();
-                    return true;
+                    return () => Make("GameSceneLoading").AddComponent<GameSceneLoading>();
                 case "GameScene":
-                    Game();
-                    return true;
+                    return Game;
             }
-            return false;
+            return null;
         }
 
         private static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, string tag = null)

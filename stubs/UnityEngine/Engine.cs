@@ -40,7 +40,7 @@ namespace UnityEngine
 
         // What the host hands in: where printing goes, how a scene is built, where assets come from.
         public static TextWriter Output = Console.Out;
-        public static Func<string, bool> SceneBuilder;
+        public static Func<string, Action> SceneBuilder;
         public static Func<string, Object> AssetLoader;
 
         internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
@@ -78,24 +78,24 @@ namespace UnityEngine
             LoadedLevel = null;
         }
 
-        /// <summary>Unloads the current scene and builds the named one; false when it is unknown.</summary>
+        /// <summary>Unloads the current scene and builds the named one; an unknown name changes nothing.</summary>
         public static bool LoadLevel(string name)
         {
+            Action build = SceneBuilder == null ? null : SceneBuilder(name);
+            if (build == null)
+            {
+                Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+                return false;
+            }
             UnloadScene();
             building = true;
-            bool built;
             try
             {
-                built = SceneBuilder != null && SceneBuilder(name);
+                build();
             }
             finally
             {
                 building = false;
-            }
-            if (!built)
-            {
-                Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
-                return false;
             }
             LoadedLevel = name;
             List<Component> built0 = new List<Component>(components);
