@@ -65,8 +65,20 @@ namespace Tests
             Assert.True(scene.highlyNum > 50);
             Assert.Equal((long)(scene.playerHighestPos.y * 0.5f), scene.highlyNum);
             Assert.Contains("label HeightLabel: " + scene.highlyNum, shown);
+            // The background has scrolled a tile away and given it another texture.
+            Assert.NotEqual(0, Play.Data.BackgroundCirculeNum);
             ArrayList chunks = Play.Find<SpawnPlatform>("SpwanPlatform").platformArrayList;
             Assert.Contains(chunks.Cast<GameObject>(), c => c.name.EndsWith("(Clone)") && c.transform.FindChild("TheHighestPosition").position.y > cam.position.y + 3.5f);
+
+            // An obstacle far above shows its warning at the top in its column until it comes near.
+            GameObject obstacle = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Obstacles/Ice"), cam.position + new Vector3(2.01f, 30, 10), Quaternion.identity);
+            Transform top = GameObject.Find("CameraTopParent").transform;
+            Func<bool> warned = () => Enumerable.Range(0, top.childCount).Any(i => Mathf.Abs(top.GetChild(i).localPosition.x - 2.01f) < 1e-3f);
+            shown += Play.Lines("run 0.05");
+            Assert.True(warned());
+            obstacle.transform.position = top.position + new Vector3(2.01f, 4, 0);
+            shown += Play.Lines("run 0.05");
+            Assert.False(warned());
 
             shown += RunUntil(() => GameObject.Find("ResurrectionPanel") != null) + Play.Lines("show");
             Assert.True(player.isdead);
