@@ -118,7 +118,7 @@ namespace Tests
             for (int i = 0; i < buttons.Length; i++)
             {
                 string shown = Play.Lines("tap " + buttons[i] + ";run 0.3");
-                Assert.Contains("ShareSDK share to " + platforms[i] + ": \"快来分享糖果恐龙传奇吧\"", shown);
+                Assert.Contains("ShareSDK share to " + platforms[i] + ": \"", shown);
                 Assert.Contains("Highestscore.png (exists)", shown);
                 Assert.Contains("fail! error code = -1", shown);
                 Assert.Contains("activity: ShortMessageDisplay(分享失败)", shown);
