@@ -49,8 +49,8 @@ namespace UnityEngine
     /// <summary>A box one unit wide and high at its object's position, times its world scale.</summary>
     public class Collider : Behaviour
     {
-        internal static int lastId;
-        internal int id;
+        private static int lastId;
+        internal readonly int id = ++lastId;
     }
 
     public static class Physics

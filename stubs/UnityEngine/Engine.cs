@@ -50,7 +50,6 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<Object> pendingDestroy = new List<Object>();
         private static readonly HashSet<long> contacts = new HashSet<long>();
-        private static readonly Dictionary<Type, int> ids = new Dictionary<Type, int>();
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         private static string pendingLevel;
 
@@ -98,18 +97,26 @@ namespace UnityEngine
                 building = false;
             }
             LoadedLevel = name;
-            List<Component> built0 = new List<Component>(components);
-            foreach (Component component in built0)
-            {
-                if (Runnable(component) && !component.awoken)
-                {
-                    component.awoken = true;
-                    Call(component, "Awake", null);
-                }
-            }
-            foreach (Component component in built0)
-                Enable(component);
+            WakeUp(new List<Component>(components));
             return true;
+        }
+
+        // Every Awake, then every OnEnable, for components that are new to an active object.
+        private static void WakeUp(List<Component> woken)
+        {
+            foreach (Component component in woken)
+                Awake(component);
+            foreach (Component component in woken)
+                Enable(component);
+        }
+
+        private static void Awake(Component component)
+        {
+            if (Runnable(component) && !component.awoken)
+            {
+                component.awoken = true;
+                Call(component, "Awake", null);
+            }
         }
 
         internal static void RequestLevel(string name)
@@ -206,10 +213,9 @@ namespace UnityEngine
             if (component.gameObject.isAsset)
                 return;
             components.Add(component);
-            if (building || !component.gameObject.activeInHierarchy)
+            if (building)
                 return;
-            component.awoken = true;
-            Call(component, "Awake", null);
+            Awake(component);
             Enable(component);
         }
 
@@ -259,11 +265,7 @@ namespace UnityEngine
                 {
                     if (value)
                     {
-                        if (!component.awoken)
-                        {
-                            component.awoken = true;
-                            Call(component, "Awake", null);
-                        }
+                        Awake(component);
                         Enable(component);
                     }
                     else
@@ -336,23 +338,24 @@ namespace UnityEngine
             }
         }
 
-        // Calls a life-cycle method as the engine does: an exception is logged and the frame goes on.
-        private static void Call(Component component, string name, object value)
+        // Calls a method by name as the engine does: one that returns IEnumerator starts as a
+        // coroutine, an exception is logged and the frame goes on. False when there is no such method.
+        private static bool Call(Component component, string name, object value)
         {
             MethodInfo method = FindMethod(component.GetType(), name, value != null);
             if (method == null)
-                return;
+                return false;
             try
             {
-                object result = Invoke(component, method, value);
-                IEnumerator routine = result as IEnumerator;
+                IEnumerator routine = Invoke(component, method, value) as IEnumerator;
                 if (routine != null && component is MonoBehaviour)
-                    StartCoroutine((MonoBehaviour)component, routine, null);
+                    StartCoroutine((MonoBehaviour)component, routine, name);
             }
             catch (Exception e)
             {
                 LogException(e);
             }
+            return true;
         }
 
         internal static void LogException(Exception e)
@@ -367,23 +370,8 @@ namespace UnityEngine
             {
                 foreach (Component component in new List<Component>(go.components))
                 {
-                    MonoBehaviour behaviour = component as MonoBehaviour;
-                    if (behaviour == null || !Object.IsAlive(behaviour))
-                        continue;
-                    MethodInfo method = FindMethod(behaviour.GetType(), methodName, value != null);
-                    if (method == null)
-                        continue;
-                    received = true;
-                    try
-                    {
-                        IEnumerator routine = Invoke(behaviour, method, value) as IEnumerator;
-                        if (routine != null)
-                            StartCoroutine(behaviour, routine, methodName);
-                    }
-                    catch (Exception e)
-                    {
-                        LogException(e);
-                    }
+                    if (component is MonoBehaviour && Object.IsAlive(component))
+                        received |= Call(component, methodName, value);
                 }
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
@@ -498,24 +486,13 @@ namespace UnityEngine
                 clone.transform.position = position.Value;
             if (!building)
             {
-                List<GameObject> hierarchy = new List<GameObject>();
-                Collect(clone.transform, hierarchy);
-                foreach (GameObject go in hierarchy)
+                List<Component> woken = new List<Component>();
+                foreach (Object copy in map.Values)
                 {
-                    foreach (Component component in go.components)
-                    {
-                        if (Runnable(component) && !component.awoken)
-                        {
-                            component.awoken = true;
-                            Call(component, "Awake", null);
-                        }
-                    }
+                    if (copy is Component && !(copy is Transform))
+                        woken.Add((Component)copy);
                 }
-                foreach (GameObject go in hierarchy)
-                {
-                    foreach (Component component in new List<Component>(go.components))
-                        Enable(component);
-                }
+                WakeUp(woken);
             }
             return map[original];
         }
@@ -626,13 +603,6 @@ namespace UnityEngine
 
         // ---- Trigger contacts ----
 
-        private static int Id(Collider collider)
-        {
-            if (collider.id == 0)
-                collider.id = ++Collider.lastId;
-            return collider.id;
-        }
-
         private static void TriggerContacts()
         {
             List<Collider> colliders = Physics.ActiveColliders();
@@ -644,8 +614,8 @@ namespace UnityEngine
                 {
                     if (!Physics.Overlap(colliders[i], colliders[j]))
                         continue;
-                    int a = Id(colliders[i]);
-                    int b = Id(colliders[j]);
+                    int a = colliders[i].id;
+                    int b = colliders[j].id;
                     long key = ((long)Math.Min(a, b) << 32) | (uint)Math.Max(a, b);
                     now.Add(key);
                     if (!contacts.Contains(key))
