@@ -308,18 +308,18 @@ public class ControllerSkills : MonoBehaviour {
     }
 	private void CancellCandyBagSprintSkill()
 	{
-		// The effect is found by its instantiated name. When that child no longer exists (the last
-		// 0.5 s), the cancel does nothing and the state is not reset.
+		// The effect is found by its instantiated name. In the last 0.5 s that child no longer
+		// exists, but the coroutine is still stopped and the state reset.
 		Transform candyBagEffecs = transform.FindChild("CandyBagEffects(Clone)");
         if (candyBagEffecs)
         {
 			chongchiParticle.Stop();
             Destroy(candyBagEffecs.gameObject);
             Resources.UnloadUnusedAssets();
-            StopCoroutine("CandyBagSprintSkill");
-            CancellAttractGoldCandySkill();
-            CurrentSkillState("null", -5);
         }
+        StopCoroutine("CandyBagSprintSkill");
+        CancellAttractGoldCandySkill();
+        CurrentSkillState("null", -5);
 	}
 
     //苏打汽水,贱贱的薄荷
@@ -373,10 +373,10 @@ public class ControllerSkills : MonoBehaviour {
 			chongchiParticle.Stop();
             Destroy(sodaEffects.gameObject);
             Resources.UnloadUnusedAssets();
-            StopCoroutine("SodaAndMintSkill");
-            CancellAttractGoldCandySkill();
-            CurrentSkillState("null", -5);
         }
+        StopCoroutine("SodaAndMintSkill");
+        CancellAttractGoldCandySkill();
+        CurrentSkillState("null", -5);
 	}
 	
 	//果冻小护盾
@@ -390,6 +390,8 @@ public class ControllerSkills : MonoBehaviour {
 		
 		//护盾动画角色特效相互滞后
         yield return new WaitForSeconds(0.5f);
+        if (!safetyCushion)
+            yield break;
         tk2dSprite sprite = safetyCushion.GetComponent<tk2dSprite>();
         sprite.enabled = true;
         StartCoroutine("JellyGreenSafeDestroyTime");
@@ -401,7 +403,8 @@ public class ControllerSkills : MonoBehaviour {
         //护盾技能总计时
         yield return new WaitForSeconds(jellyGreenSkilltime);
         //技能结束，设置状态。
-        CurrentSkillState("null", -5);
+        if (currentskillname == "SafetyCushion")
+            CurrentSkillState("null", -5);
         if (safetyCushion)//play下层GameManager 碰撞体结束后有音效。
         {
             Destroy(safetyCushion);
@@ -552,9 +555,10 @@ public class ControllerSkills : MonoBehaviour {
             chongchiParticle.Stop();
             Destroy(PitayaEffects.gameObject);
             Resources.UnloadUnusedAssets();
-            StopCoroutine("PitayaSkill");
-            CurrentSkillState("null", -5);
         }
+        StopCoroutine("PitayaSkill");
+        CancellAttractGoldCandySkill();
+        CurrentSkillState("null", -5);
 	}
 
 
@@ -742,9 +746,7 @@ public class ControllerSkills : MonoBehaviour {
 			Destroy(mushroomEffects.gameObject);
 			Resources.UnloadUnusedAssets();
 			playerScript.reverseVelocity = 1;
-			// This stops the Mushroom_poi coroutine, not Mushroom_rev, so the running rev
-			// coroutine can still finish later and reset the state.
-			StopCoroutine("Mushroom_poiObstaclesSkill");
+			StopCoroutine("Mushroom_revObstaclesSkill");
 		}
 	}
 	
@@ -1036,17 +1038,17 @@ public class ControllerSkills : MonoBehaviour {
 			
 			//道具部分
             case 2://当前技能集中在道具。
-                CancellPlayerSkill(currentskillname);
-                // The current effect is already cancelled here, so a new item replaces the old
-                // one. The -2 branch checks the skill name after that cancel, and "JellyGreen" is
-                // never set as a skill name, so an obstacle is refused while an item is active.
+                if (futurePriority != -2)
+                    CancellPlayerSkill(currentskillname);
+                // A new item or a dash cancels the current item. An obstacle cancels nothing: it
+                // is taken only under the shield ("SafetyCushion") and refused under other items.
                 if (futurePriority == 2)//当前高级技能时，继续使用高级技能。
                 {
                     return true;
                 }
                 else if (futurePriority == -2)//除果冻物品，不能使用低级别技能。
                 {
-                    if (currentskillname == "JellyGreen")
+                    if (currentskillname == "SafetyCushion")
                         return true;
                     else
                         return false;

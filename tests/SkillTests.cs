@@ -28,6 +28,13 @@ namespace Tests
             return Play.Lines("run 0.02");
         }
 
+        private static bool Bounced(Player body)
+        {
+            if (body.jumpSpeed < 0)
+                body.JumpSpeed(27);
+            return true;
+        }
+
         private static Transform Bar(string name)
         {
             return GameObject.Find(name).transform;
@@ -48,14 +55,20 @@ namespace Tests
             Assert.Equal(5, skills.currentBuffePriority);
             Assert.Equal(1, Bar("RightSkill_1").childCount);
 
+            // A dash taken in the last half second of another is not ended by the old one's end.
             UISprite mask = Play.Find<UISprite>("SkillMask");
-            shown += Play.Lines("tap LeftSkill_1;run 0.02");
+            shown += Play.Lines("run 2.2;tap LeftSkill_1;run 0.02");
             Assert.Equal("Candybag", skills.currentskillname);
             Assert.Equal(2, Bar("LeftSkill_1").childCount);
             Assert.Equal(1f, mask.fillAmount);
             skills.eatCandySum++;
-            shown += Play.Lines("run 0.02");
+            shown += Play.Lines("run 0.5");
             Assert.Equal(1f, mask.fillAmount);
+            Assert.Equal("Candybag", skills.currentskillname);
+            scene.SkillBarSorting("Soda");
+            shown += Play.Lines("run 2.2;tap RightSkill_1;run 0.5");
+            Assert.Equal("Soda", skills.currentskillname);
+            Assert.Equal(5, skills.currentBuffePriority);
             shown += RunTests.RunUntil(() => skills.currentBuffePriority != 5);
             float full = mask.fillAmount;
             skills.eatCandySum++;
@@ -92,7 +105,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AnItemReplacesAnItemAndAnObstacleIsRefusedUnderOne()
+        public void AnItemReplacesAnItemAndAnObstacleIsRefusedUnderOneButTheShield()
         {
             string shown = StartPlaying();
             scene.SkillBarSorting("MagnetCandy");
@@ -106,8 +119,15 @@ namespace Tests
             Assert.NotNull(GameObject.Find("BubbleGumBlow(Clone)"));
             shown += Meet("Obstacles/Snickers");
             Assert.Null(GameObject.Find("Snickers(Clone)"));
-            Assert.NotEqual("Snickers", skills.currentskillname);
+            Assert.Equal("BubbleGum", skills.currentskillname);
+            Assert.NotNull(GameObject.Find("BubbleGumBlow(Clone)"));
             Assert.Null(GameObject.Find("Snickers_slow(Clone)"));
+
+            // Under the shield an obstacle is taken.
+            scene.SkillBarSorting("JellyGreen");
+            shown += Play.Lines("tap RightSkill_1;run 0.6") + Meet("Obstacles/Snickers");
+            Assert.Equal("Snickers", skills.currentskillname);
+            Assert.NotNull(player.FindChild("Snickers_slow(Clone)"));
             Assert.DoesNotContain("[error]", shown);
         }
 
@@ -162,7 +182,10 @@ namespace Tests
             shown += Play.Lines("run 0.02");
             Assert.Equal(eaten + 60, skills.eatCandySum);
 
-            shown += RunTests.RunUntil(() => skills.currentBuffePriority == -5);
+            // The shield's end leaves the item that came after it; platforms keep the player up.
+            shown += RunTests.RunUntil(() => Bounced(body) && GameObject.FindWithTag("SafetyCushion") == null);
+            Assert.Equal("Fruit", skills.currentskillname);
+            shown += RunTests.RunUntil(() => Bounced(body) && skills.currentBuffePriority == -5);
             shown += Meet("Obstacles/Snickers");
             Assert.NotNull(player.FindChild("Snickers_slow(Clone)"));
             shown += Meet("Obstacles/Ice");
