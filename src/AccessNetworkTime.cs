@@ -94,8 +94,9 @@ public class AccessNetworkTime : MonoBehaviour
         }
         Debug.Log(year + month + day + hour + minite + second);
 
-        // Only the number of pieces is checked here, not whether year, month and day were found.
-        if (part1.Length >= 3)
+        // A reward is checked only when the answer held at least three pieces and year, month and
+        // day were all found.
+        if (part1.Length >= 3 && year != string.Empty && month != string.Empty && day != string.Empty)
         {
             ReceiveReward();
         }

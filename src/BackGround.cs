@@ -167,13 +167,13 @@ public class BackGround : MonoBehaviour
 
         if (player.jumpSpeed > 0)
         {
-            // Placement is always relative to backGround1, whichever mesh was swapped.
-            mesh.transform.parent.localPosition = backGround1.localPosition + distancemove;
+            // The swapped tile is placed past the other tile.
+            mesh.transform.parent.localPosition = (mesh == mesh0 ? backGround1 : backGround0).localPosition + distancemove;
 
         }
         else if (player.jumpSpeed < 0)
         {
-            mesh.transform.parent.localPosition = backGround1.localPosition - distancemove;
+            mesh.transform.parent.localPosition = (mesh == mesh0 ? backGround1 : backGround0).localPosition - distancemove;
         }
 
         gamedata.BackgroundCirculeNum = circulesum;

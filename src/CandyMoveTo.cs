@@ -45,6 +45,6 @@ public class CandyMoveTo : MonoBehaviour {
         // Normalising then scaling by frame time keeps speed constant regardless of distance and
         // frame rate.
         Vector3 dir = (targetgameobject.position - transform.position).normalized * Time.smoothDeltaTime; 
-        transform.Translate(dir * 25);
+        transform.Translate(dir * 25, Space.World);
     }
 }

@@ -28,8 +28,8 @@ public class GameScene : MonoBehaviour
 	}
 	void Start ()
 	{
-		playerHighestPos = transform.position;
-		startplayerPos = transform.position;
+		playerHighestPos = playerTransform.position;
+		startplayerPos = playerTransform.position;
 		EggUIlabelDisplay();
 		InitGame();
 	}

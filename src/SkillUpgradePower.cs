@@ -630,8 +630,10 @@ public class SkillUpgradePower : MonoBehaviour
         for (int i = 0; i < choiseSprite.Length; i++)
         {
             // Handlers are added with +=, so each further call of ShopInit would register
-            // ChoiseSkill again and fire it more than once per click.
-            UIEventListener.Get(choiseSprite[i].transform.parent.gameObject).onClick += ChoiseSkill; 
+            // ChoiseSkill again and fire it more than once per click. Slots 2 and 5 hold no skill
+            // that ChoiseSkill can store, so they get no handler.
+            if (i != 2 && i != 5)
+                UIEventListener.Get(choiseSprite[i].transform.parent.gameObject).onClick += ChoiseSkill; 
             // The button whose parent is named leftSkillString + "Choise" starts out highlighted;
             // all the others start unselected.
             if (choiseSprite[i].transform.parent.gameObject.name == gamedata.leftSkillString + "Choise")

@@ -88,7 +88,7 @@ namespace Tests
 
             Play.Start();
             AccessNetworkTime gift = Play.Find<AccessNetworkTime>("Camera");
-            foreach (string answer in new[] { "nyear=2026;nmonth=12", string.Empty, null })
+            foreach (string answer in new[] { "nyear=2026;nmonth=12", "<html>Server Error;try again;later</html>", string.Empty, null })
             {
                 gift.SplitString(new WWW(Answering(answer)));
                 Play.Lines("run 0.1");
@@ -130,13 +130,14 @@ namespace Tests
         {
             Play.Start();
             Play.Data.candyNumber = 1000;
-            string shown = Play.Lines("load MenuSceneLoading;tap FruitUpgrade;tap SodaChoise;show");
+            string shown = Play.Lines("load MenuSceneLoading;tap FruitUpgrade;tap SodaChoise;tap FruitChoise;show");
             Assert.Contains("label FruitPrice: 700", shown);
             Assert.Contains("sprite FruitLevel1: level", shown);
             Assert.Contains("label CandyNumLabel: 600", shown);
             Assert.Contains("label EggNumLabel: 5", shown);
             Assert.Contains("sprite SodaChoiseSprite: choised", shown);
             Assert.Contains("sprite CandybagChoiseSprite: choise", shown);
+            Assert.Contains("sprite FruitChoiseSprite: choise", shown);
             Assert.Contains("last one-shot button", shown);
             Assert.DoesNotContain("[error]", shown);
             Assert.Equal(600, Play.Data.candyNumber);

@@ -63,7 +63,8 @@ namespace Tests
             GameScene scene = cam.GetComponent<GameScene>();
             Assert.InRange(player.transform.position.y - cam.position.y, 0f, 5f);
             Assert.True(scene.highlyNum > 50);
-            Assert.Equal((long)(scene.playerHighestPos.y * 0.5f), scene.highlyNum);
+            // Measured from where the player started, 2 below the camera.
+            Assert.Equal((long)((scene.playerHighestPos.y + 2) * 0.5f), scene.highlyNum);
             Assert.Contains("label HeightLabel: " + scene.highlyNum, shown);
             // The background has scrolled a tile away and given it another texture.
             Assert.NotEqual(0, Play.Data.BackgroundCirculeNum);
@@ -252,6 +253,10 @@ namespace Tests
                     MeshRenderer mesh = i % 2 == 0 ? background.mesh0 : background.mesh1;
                     Call(background, "ReplaceBackgroudTexture", mesh);
                     Assert.Contains(mesh.material.mainTexture.name, maps);
+                    // The swapped tile goes past the other one, above it rising and below it falling.
+                    Transform other = i % 2 == 0 ? background.backGround1 : background.backGround0;
+                    float gap = Field<Vector3>(background, "distancemove").y;
+                    Assert.Equal(other.localPosition.y + (direction > 0 ? gap : -gap), mesh.transform.parent.localPosition.y, 3);
                 }
             }
             Assert.Equal(1, Play.Data.GameLevel);

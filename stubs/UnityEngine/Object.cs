@@ -7,6 +7,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum Space
+    {
+        World,
+        Self
+    }
+
     public enum SendMessageOptions
     {
         RequireReceiver,
@@ -449,6 +455,12 @@ namespace UnityEngine
         public void Translate(Vector3 translation)
         {
             position = position + translation;
+        }
+
+        // Nothing is rotated here, so the object's own axes are the world's.
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            Translate(translation);
         }
     }
 
