@@ -28,11 +28,16 @@ namespace Tests
             return Play.Lines("run 0.02");
         }
 
-        private static bool Bounced(Player body)
+        // Plays until done, bouncing the player back up whenever it falls, as platforms would.
+        private string RunBouncing(System.Func<bool> done)
         {
-            if (body.jumpSpeed < 0)
-                body.JumpSpeed(27);
-            return true;
+            Player body = player.GetComponent<Player>();
+            return RunTests.RunUntil(() =>
+            {
+                if (body.jumpSpeed < 0)
+                    body.JumpSpeed(27);
+                return done();
+            });
         }
 
         private static Transform Bar(string name)
@@ -182,10 +187,10 @@ namespace Tests
             shown += Play.Lines("run 0.02");
             Assert.Equal(eaten + 60, skills.eatCandySum);
 
-            // The shield's end leaves the item that came after it; platforms keep the player up.
-            shown += RunTests.RunUntil(() => Bounced(body) && GameObject.FindWithTag("SafetyCushion") == null);
+            // The shield's end leaves the item that came after it.
+            shown += RunBouncing(() => GameObject.FindWithTag("SafetyCushion") == null);
             Assert.Equal("Fruit", skills.currentskillname);
-            shown += RunTests.RunUntil(() => Bounced(body) && skills.currentBuffePriority == -5);
+            shown += RunBouncing(() => skills.currentBuffePriority == -5);
             shown += Meet("Obstacles/Snickers");
             Assert.NotNull(player.FindChild("Snickers_slow(Clone)"));
             shown += Meet("Obstacles/Ice");

@@ -9,8 +9,7 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
-        Self
+        World
     }
 
     public enum SendMessageOptions
