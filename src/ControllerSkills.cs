@@ -1,6 +1,5 @@
 using UnityEngine; 
 using System.Collections;
-using System.Collections.Generic;
 
 
 public class ControllerSkills : MonoBehaviour {
@@ -46,14 +45,7 @@ public class ControllerSkills : MonoBehaviour {
 	public ParticleSystem fruitParticle;
 	public ParticleSystem mushroom_poiParticle;
 	public ParticleSystem ice_particle;
-	
-	//大师道具加成
-	private static Dictionary<string,int>df;
-	private static Dictionary<string,int>dg;
-	private static Dictionary<string,int>dh;
-	private static Dictionary<string,int>di;
-	private static Dictionary<string,int>dj;
-	private static Dictionary<string,int>dk;
+
     void Awake()
     {
 		gameData = GameObject.FindWithTag("GamDatMan").GetComponent<GameData>();
@@ -485,7 +477,7 @@ public class ControllerSkills : MonoBehaviour {
 		StopCoroutine("BubbleSpeedkeep");
 		if (bubbleBlow)
 		{
-			Destroy(bubbleBlow); ;
+			Destroy(bubbleBlow);
 			Resources.UnloadUnusedAssets();
             playerScript.headSprite.spriteId = 1;
 			playerScript.headAnmaitor.enabled=true;
@@ -515,7 +507,7 @@ public class ControllerSkills : MonoBehaviour {
 		GameObject bubbleBlow = GameObject.FindWithTag("BubbleGumBlow");
 		if (bubbleBlow)
 		{
-			Destroy(bubbleBlow); ;
+			Destroy(bubbleBlow);
 			Resources.UnloadUnusedAssets();
 			playerScript.headSprite.spriteId = 1;
 			playerScript.headAnmaitor.enabled = true;
