@@ -63,30 +63,30 @@ public class AccessNetworkTime : MonoBehaviour
     {
         // Expects "key=value" pairs separated by ';'. Keys not listed below are ignored, and keys
         // that are absent keep their previous value.
-        string whoarexml = www.text.Replace("\r\n", string.Empty);
-        string[] part1 = whoarexml.Split(';');
-        for (int i = 0; i < part1.Length; i++)
+        string timeText = www.text.Replace("\r\n", string.Empty);
+        string[] pairs = timeText.Split(';');
+        for (int i = 0; i < pairs.Length; i++)
         {
-            string[] part2 = part1[i].Split('=');
-            switch (part2[0])
+            string[] keyAndValue = pairs[i].Split('=');
+            switch (keyAndValue[0])
             {
                 case "nyear":
-                    year = part2[1];
+                    year = keyAndValue[1];
                     break;
                 case "nmonth":
-                    month = part2[1];
+                    month = keyAndValue[1];
                     break;
                 case "nday":
-                    day = part2[1];
+                    day = keyAndValue[1];
                     break;
                 case "nhrs":
-                    hour = part2[1];
+                    hour = keyAndValue[1];
                     break;
                 case "nmin":
-                    minite = part2[1];
+                    minite = keyAndValue[1];
                     break;
                 case "nsec":
-                    second = part2[1];
+                    second = keyAndValue[1];
                     break;
                 default:
                     break;
@@ -96,7 +96,7 @@ public class AccessNetworkTime : MonoBehaviour
 
         // A reward is checked only when the answer held at least three pieces and year, month and
         // day were all found.
-        if (part1.Length >= 3 && year != string.Empty && month != string.Empty && day != string.Empty)
+        if (pairs.Length >= 3 && year != string.Empty && month != string.Empty && day != string.Empty)
         {
             ReceiveReward();
         }

@@ -183,9 +183,8 @@ public class BackGround : MonoBehaviour
     {
         // Scale is chosen by texture name; any name not listed leaves the scale unchanged and
         // returns 0.
-        string temp = meshTranform.renderer.material.mainTexture.name;
         float zSize = 0;
-        switch (temp) {
+        switch (meshTranform.renderer.material.mainTexture.name) {
         case "map_001":
             meshTranform.localScale = new Vector3 (12, 1, 60);
             zSize = 60;

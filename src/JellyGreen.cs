@@ -130,29 +130,29 @@ public class JellyGreen : MonoBehaviour
 		// Random.Range with ints excludes the upper bound, so the index is 0 to 4 and stays within
 		// the five candy names.
 		int startpoint = Random.Range(0,5);
-		GameObject BG = null;
+		GameObject newCandy = null;
 		GameObject particleRed = null;
 		if (jump_m == 0)
 		{
-		    BG = Instantiate(Resources.Load("CircularMoonCandy/" + circularCandy[startpoint])) as GameObject;
-	        BG.transform.parent = transform.parent;
+		    newCandy = Instantiate(Resources.Load("CircularMoonCandy/" + circularCandy[startpoint])) as GameObject;
+	        newCandy.transform.parent = transform.parent;
 			// On the first bounce the candy spawns 3 units toward the centre; on the second it
 			// replaces the platform, which is then hidden.
 			if(transform.localPosition.x < 0)
-				BG.transform.localPosition = new Vector3(transform.localPosition.x + 3,transform.localPosition.y,transform.localPosition.z);
+				newCandy.transform.localPosition = new Vector3(transform.localPosition.x + 3,transform.localPosition.y,transform.localPosition.z);
 			else
-				BG.transform.localPosition = new Vector3(transform.localPosition.x - 3,transform.localPosition.y,transform.localPosition.z);
+				newCandy.transform.localPosition = new Vector3(transform.localPosition.x - 3,transform.localPosition.y,transform.localPosition.z);
 		    jump_m ++;
 		}
 		else
 		{
-			BG = Instantiate(Resources.Load("CircularMoonCandy/" + circularCandy[startpoint])) as GameObject;
-			BG.transform.parent = transform.parent;
-			BG.transform.localPosition = transform.localPosition;
+			newCandy = Instantiate(Resources.Load("CircularMoonCandy/" + circularCandy[startpoint])) as GameObject;
+			newCandy.transform.parent = transform.parent;
+			newCandy.transform.localPosition = transform.localPosition;
 			gameObject.SetActive(false);
 		}
-		particleRed = Instantiate(Resources.Load("Specialeffects/JumpRedParticle"), BG.transform.position, Quaternion.identity) as GameObject;
-		particleRed.transform.parent = BG.transform;
+		particleRed = Instantiate(Resources.Load("Specialeffects/JumpRedParticle"), newCandy.transform.position, Quaternion.identity) as GameObject;
+		particleRed.transform.parent = newCandy.transform;
 	}
 	void PlayAnimation()
 	{

@@ -167,9 +167,9 @@ public class SpacePlatform : MonoBehaviour {
 
         Vector3 cannypos = new Vector3(circualrposindex * 0.12f, 0, 0);
 
-        GameObject obstacle = Instantiate(Resources.Load("Props/" + props[propsIndex]), Vector3.zero, Quaternion.identity) as GameObject;
-        obstacle.transform.parent = this.transform;
-        obstacle.transform.localPosition = preafabPos;
+        GameObject newProp = Instantiate(Resources.Load("Props/" + props[propsIndex]), Vector3.zero, Quaternion.identity) as GameObject;
+        newProp.transform.parent = this.transform;
+        newProp.transform.localPosition = preafabPos;
 
 
         GameObject newcandy = Instantiate(Resources.Load(SelectCircularAndMoonCnady()), Vector3.zero, Quaternion.identity) as GameObject;
@@ -184,9 +184,9 @@ public class SpacePlatform : MonoBehaviour {
         Vector3 preafabPos = new Vector3(position_index * 0.12f, position_y, 0);
 
         int jumpPlatformType = Random.Range(0, 3);
-        GameObject obstacle = Instantiate(Resources.Load("CircularMoonCandy/" + jumpPlatform[jumpPlatformType]), Vector3.zero, Quaternion.identity) as GameObject;
-        obstacle.transform.parent = this.transform;
-        obstacle.transform.localPosition = preafabPos;
+        GameObject newJumpPlatform = Instantiate(Resources.Load("CircularMoonCandy/" + jumpPlatform[jumpPlatformType]), Vector3.zero, Quaternion.identity) as GameObject;
+        newJumpPlatform.transform.parent = this.transform;
+        newJumpPlatform.transform.localPosition = preafabPos;
     }
 
 

@@ -26,7 +26,7 @@ public class UIScaleStrech : MonoBehaviour
         cameraWidth = manualHeight * Screen.width * 1.0f / Screen.height;
         // Multiplies the current scale, so calling this again would compound it; the e.g. 576/768
         // gives 0.75.
-        transform.localScale = transform.localScale * (cameraWidth / (float)manualWidth);
+        transform.localScale = transform.localScale * (cameraWidth / manualWidth);
 
         if (runOnlyOnce)
         {
