@@ -1,6 +1,6 @@
 // The host: does the engine's part as one short console program. It builds the scenes of
 // Scenes.cs from the real classes of src/, runs fixed frames of 1/60 s and reads the player's
-// input as typed lines (../shared/SCENES.md).
+// input as typed lines.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

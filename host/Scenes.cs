@@ -1,5 +1,5 @@
 // The host's scenes and the assets that Resources.Load hands out, built in code from the real
-// classes of src/ with the inspector references wired (../shared/SCENES.md). Art is blank:
+// classes of src/ with the inspector references wired. Art is blank:
 // textures, clips and sprites are placeholders with names only, and the designed level chunks
 // have no content.
 using System;

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The application's jobs: pause, quit dialog, screen helpers, loading.</summary>
+    /// <summary>The application: pause, quit dialog, screen helpers, loading.</summary>
     public class AppTests
     {
         // The pause button is live once the start boost is over, some 6 s after loading; the

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The menu's jobs: daily gift, shop, leaderboard.</summary>
+    /// <summary>The menu: daily gift, shop, leaderboard.</summary>
     public class MenuTests
     {
         private static string WithWebClock(Func<string> play)

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The run's jobs: a run, revive and game over, the tilt cheat; the spawner's and background's rules.</summary>
+    /// <summary>The run: a run, revive and game over, the tilt cheat; the spawner's and background's rules.</summary>
     public class RunTests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
